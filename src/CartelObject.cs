@@ -41,12 +41,12 @@ public class CartelObject : MonoBehaviour
         if (m_Rigidbody)
         {
             // The body is kinematic by default. Only signs knocked loose during the uberpowered
-            // state are non-kinematic and need their motion cleared.
+            // state are non-kinematic: their motion is cleared and they are made kinematic again.
             if (!m_Rigidbody.isKinematic)
             {
                 m_Rigidbody.velocity = Vector3.zero;
                 m_Rigidbody.angularVelocity = Vector3.zero;
-                m_Rigidbody.isKinematic = false;
+                m_Rigidbody.isKinematic = true;
             }
 
             m_Rigidbody.useGravity = false;

@@ -41,6 +41,11 @@ public class Settings : MonoBehaviour {
         Monster.instance.Punch();
     }
 
+    void OnSwipe(SwipeGesture gesture)
+    {
+        ProcessMove(gesture.Direction);
+    }
+
     void ProcessMove(FingerGestures.SwipeDirection direction)
     {
         // Vertical swipes are ignored. Diagonals count toward their horizontal side.

@@ -1,0 +1,18 @@
+using System;
+using UnityEngine;
+
+public static class Program
+{
+	public static void Main()
+	{
+		Scenes.Register();
+		Application.LoadLevel(0);
+		Engine.Frame();
+		string line;
+		while (!Engine.quit && (line = Console.ReadLine()) != null)
+		{
+			if (Console.IsInputRedirected) Console.WriteLine("> " + line);
+			if (!Commands.Run(line)) break;
+		}
+	}
+}

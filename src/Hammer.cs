@@ -1,0 +1,6 @@
+public class Hammer: CartelObject
+{
+}
+
+[System.Serializable]
+public class HammerPool: Pool<Hammer>{}

@@ -1,0 +1,6 @@
+public class Militar: Police
+{
+}
+
+[System.Serializable]
+public class MilitarPool: Pool<Militar>{}

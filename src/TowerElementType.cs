@@ -1,0 +1,12 @@
+public enum TowerElementType
+{
+	NOTHING = 0,
+	CARTEL = 1,
+	HAMMER,
+	FIRE,
+	POLICE,
+	MILITAR,
+	PEOPLE,
+	FLAMEGUY,
+	FLAMEGUY_BLOCKED
+}
