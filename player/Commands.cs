@@ -23,7 +23,7 @@ public static class Commands
 				break;
 			case "back": Engine.Key(KeyCode.Escape); Engine.Frame(); break;
 			case "click": Click(a); break;
-			case "answer": if (!AndroidDialogs.Answer(a)) Console.WriteLine("no dialog to answer " + a); break;
+			case "answer": if (!AndroidDialogs.Answer(a == "ok" ? "closed" : a)) Console.WriteLine("no dialog to answer " + a); break;
 			case "focus": Engine.Focus(a != "off"); break;
 			case "screen": Screen(); break;
 			case "quit": return false;
@@ -65,8 +65,8 @@ public static class Commands
 		if (!m) return;
 		var f = new List<string> { "Monster: floor " + Scenes.Get(m, "m_LastCachedFloor"), "health " + Scenes.Get(m, "m_Health"), "coins " + Scenes.Get(m, "m_Coins"),
 			"bank " + PlayerPrefs.GetInt("Coins"), "best " + PlayerPrefs.GetInt("MaxScore"), m.side + " y " + m.transform.position.y.ToString("F1", CultureInfo.InvariantCulture) };
-		var mesh = m.GetComponentInChildren<MonsterMesh>();
-		if (mesh) f.Add("mesh " + mesh.name.Replace("(Clone)", ""));
+		var mesh = m.GetComponentsInChildren<MonsterMesh>();
+		f.Add("mesh " + mesh[mesh.Length - 1].name.Replace("(Clone)", ""));
 		foreach (var k in new[] { "m_Dead", "m_Ready" })
 			if ((bool)Scenes.Get(m, k)) f.Add(k.Substring(2).ToLower());
 		if (((Component)Scenes.Get(m, "m_Crown")).gameObject.activeInHierarchy) f.Add("crown");
@@ -89,6 +89,11 @@ public static class Commands
 				hi = Math.Max(hi, n);
 			}
 		w.Add("chunks " + lo + ".." + hi);
+		foreach (var s in UnityEngine.Object.FindObjectsOfType<CartelObject>())
+		{
+			var d = s.transform.position - m.transform.position;
+			if (d.y > -1) w.Add((s is Hammer ? "hammer " : "sign ") + (d.x + m.transform.position.x < 0 ? "L+" : "R+") + d.y.ToString("F1", CultureInfo.InvariantCulture));
+		}
 		foreach (Transform p in Scenes.s_Pools)
 		{
 			int n = 0;

@@ -10,7 +10,7 @@ public static class Scenes
 {
 	const float H = 3f;
 	const int BrickLayer = 8;
-	const BindingFlags All = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+	const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 	static readonly string[] Ids = { "monster01", "king01", "robot01", "robot02", "robot03" };
 	static readonly string[] Names = { "Brute", "King", "Robot Mk1", "Robot Mk2", "Robot Mk3" };
 	static Font s_Font;
@@ -31,7 +31,7 @@ public static class Scenes
 
 	static FieldInfo Field(object o, string f)
 	{
-		for (var t = o as System.Type ?? o.GetType(); t != null; t = t.BaseType)
+		for (var t = o.GetType(); t != null; t = t.BaseType)
 		{
 			var fi = t.GetField(f, All);
 			if (fi != null) return fi;
@@ -45,7 +45,7 @@ public static class Scenes
 		fi.SetValue(o, v is System.IConvertible && fi.FieldType.IsPrimitive ? System.Convert.ChangeType(v, fi.FieldType) : v);
 	}
 
-	internal static object Get(object o, string f) { return Field(o, f).GetValue(o is System.Type ? null : o); }
+	internal static object Get(object o, string f) { return Field(o, f).GetValue(o); }
 
 	static T With<T>(this T o, params object[] kv)
 	{
@@ -200,7 +200,7 @@ public static class Scenes
 		if (p is Police)
 		{
 			var hand = Go("Hand", g, 0, .9f);
-			p.With("m_Hand", hand.transform, "m_WeaponPivot", Go("Weapon", hand, 0, 0, .5f).transform, "m_UpdateFrequency", 3f, "bulletSpeed", 6f, "shotsDelay", .25f);
+			p.With("m_Hand", hand.transform, "m_WeaponPivot", Go("Weapon", hand, 0, 0, .5f).transform, "m_UpdateFrequency", 6f, "bulletSpeed", 6f, "shotsDelay", .25f);
 			p.With(kv);
 		}
 		return p;
@@ -279,6 +279,7 @@ public static class Scenes
 	static void BuildGame()
 	{
 		new GameObject("EventSystem").AddComponent<EventSystem>();
+		Go("CatalogManager").AddComponent<CatalogManager>();
 		var ga = Go("GoogleAnalytics").AddComponent<GoogleAnalyticsV3>();
 		var ifc = Go("Interface").AddComponent<Interface>();
 		var uiCam = Go("UICamera", null, 0, 0, -10).AddComponent<Camera>();
@@ -380,7 +381,6 @@ public static class Scenes
 		var st = Go("Settings");
 		st.AddComponent<Settings>();
 		st.AddComponent<FingerGesturesRecognizer>();
-		Go("CatalogManager").AddComponent<CatalogManager>();
 		var au = Go("GameAudio");
 		au.Add<GameAudio>("m_MenuMusic", Src(au, true), "m_GameMusic", Src(au, true), "m_GameOverSound", Src(au));
 		Go("Ground", null, 0, -50).Add<BoxCollider>("size", new Vector3(20, 100, 20));
@@ -420,7 +420,7 @@ public static class Scenes
 		Go("Building").Add<Building>("m_Skins", new[] { Skin("Wall"), Skin("Bricks"), Skin("BrokenBricks") }, "zigzagChance", .3f, "events", new[] {
 			new EventKey { floor = 0, gap = 2 },
 			new EventKey { floor = 5, gap = 2, exteriorChance = .5f, interiorChance = .3f, police = .4f, girl = .6f },
-			new EventKey { floor = 15, gap = 2, exteriorChance = .5f, interiorChance = .6f, fire = .25f, police = .25f, militar = .25f, girl = .25f },
+			new EventKey { floor = 15, gap = 2, exteriorChance = .5f, interiorChance = .5f, fire = .25f, police = .25f, militar = .25f, girl = .25f },
 			new EventKey { floor = 30, gap = 1, exteriorChance = .6f, overrideChance = .5f, flameguys = .5f, hammers = .5f, interiorChance = .6f, fire = .25f, police = .25f, militar = .25f, girl = .25f } },
 			"m_Chunks", s_Chunks, "m_PreloadChunks", 6, "m_UpperMargin", 2, "m_LowerMargin", 1, "m_UpdateFrequency", .2f);
 

@@ -29,8 +29,8 @@ public class People: MonoBehaviour
 	}
 
 	/// <summary>
-	/// Heals and credits the monster, spawns a pooled death effect, then deactivates the object.
-	/// OnDisable returns the effect to its pool.
+	/// Heals and credits the monster, deactivates the object, then spawns a pooled death effect,
+	/// which stays in view until the next OnDisable returns it to its pool.
 	/// </summary>
 	protected virtual void Break()
 	{
@@ -40,13 +40,13 @@ public class People: MonoBehaviour
 		}
 
 		Monster.instance.Heal(heal, m_Transform.position);
+		gameObject.SetActive(false);
 		m_EffectInstance = Pool<DeadEffect>.instance.New();
 		m_EffectInstance.m_Transform.position = m_ParticlesPivot.position;
 		m_EffectInstance.m_Transform.rotation = m_ParticlesPivot.rotation;
 		m_EffectInstance.m_Transform.localScale = m_ParticlesPivot.localScale;
 
 		Monster.instance.IncrementPunch(this);
-		gameObject.SetActive(false);
 	}
 
 	protected virtual void OnEnable()

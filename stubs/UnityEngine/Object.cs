@@ -107,6 +107,7 @@ namespace UnityEngine
 		public void SendMessage(string method, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
 			bool found = false;
+			if (!activeInHierarchy) return;
 			foreach (var c in m_Components.ToArray())
 			{
 				if (c.m_Destroyed) continue;
