@@ -106,6 +106,8 @@ public class GoTween : AbstractGoTween
 			m_Done = true;
 			return;
 		}
+		if (dt <= 0f)
+			return;
 		m_Time += dt;
 		float t = m_Time - m_Config.m_Delay;
 		if (t < 0f)

@@ -92,6 +92,7 @@ namespace GooglePlayGames
 		{
 			Achievement a = Get(achievementID);
 			a.steps = Math.Max(a.steps, 0) + steps;
+			Debug.Log("[PlayGames] achievement " + achievementID + " +" + steps + " steps");
 			a.percentCompleted = Math.Min(a.steps, 100);
 			callback(true);
 		}
@@ -100,12 +101,14 @@ namespace GooglePlayGames
 		{
 			Achievement a = Get(achievementID);
 			a.percentCompleted = Math.Max(a.percentCompleted, progress);
+			Debug.Log("[PlayGames] achievement " + achievementID + " " + progress + "%");
 			callback(true);
 		}
 
 		public void ReportScore(long score, string board, Action<bool> callback)
 		{
 			long best;
+			Debug.Log("[PlayGames] score " + score + " on " + board);
 			if (!m_Scores.TryGetValue(board, out best) || score > best)
 				m_Scores[board] = score;
 			callback(true);
