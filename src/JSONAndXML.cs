@@ -84,7 +84,7 @@ public class JSON:MonoBehaviour
 				}
 				isList = true;
 			} else if (c == "}"[0] || c == "]"[0]) {
-				if (doneString || (s != null)) {
+				if (doneString || (s != string.Empty)) {
 					if (isList) {
 						list.Add(s);
 					} else {
@@ -116,7 +116,7 @@ public class JSON:MonoBehaviour
 				doneString = false;
 				s = string.Empty;
 			} else if (c == ","[0]) {
-				if (doneString || (s != null)) {
+				if (doneString || (s != string.Empty)) {
 					if (isList) {
 						list.Add(s);
 					} else {
@@ -135,7 +135,7 @@ public class JSON:MonoBehaviour
 			
 		}
 
-		if (doneString || (s != null)) {
+		if (doneString || (s != string.Empty)) {
 			if (isList) {
 				list.Add(s);
 			} else {
