@@ -453,7 +453,7 @@ public class LogoIntro : MonoBehaviour
 	void Update()
 	{
 		m_Time += Time.deltaTime;
-		if (m_Step < 2 && m_Time >= (m_Step == 0 ? .5f : 1.5f))
-			SendMessage(m_Step++ == 0 ? "JumpToBuilding" : "ShowButtons");
+		if (m_Step < 3 && m_Time >= .5f + m_Step * .5f)
+			SendMessage(new[] { "JumpToBuilding", "Shake", "ShowButtons" }[m_Step++]);
 	}
 }

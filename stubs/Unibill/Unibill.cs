@@ -44,8 +44,25 @@ namespace Unibill
 			if (runtimeProducts != null)
 				items.AddRange(runtimeProducts);
 			AllPurchasableItems = items.ToArray();
+			Later(Ready());
+		}
+
+		static IEnumerator Ready()
+		{
+			yield return new WaitForSeconds(0.5f);
 			if (onBillerReady != null)
 				onBillerReady(UnibillState.SUCCESS);
+		}
+
+		static void Later(IEnumerator answer)
+		{
+			if (!s_Runner)
+			{
+				var go = new GameObject("Unibill");
+				UnityEngine.Object.DontDestroyOnLoad(go);
+				s_Runner = go.AddComponent<Runner>();
+			}
+			s_Runner.StartCoroutine(answer);
 		}
 
 		public static void RecordPurchase(string id) { s_Purchases.Add(id); }
@@ -56,13 +73,7 @@ namespace Unibill
 		{
 			PurchasableItem item = Array.Find(AllPurchasableItems, i => i.Id == id);
 			Debug.Log("[Unibill] purchase " + id + " " + item.localizedTitle + " " + item.localizedPriceString + ": store sheet shown");
-			if (!s_Runner)
-			{
-				var go = new GameObject("Unibill");
-				UnityEngine.Object.DontDestroyOnLoad(go);
-				s_Runner = go.AddComponent<Runner>();
-			}
-			s_Runner.StartCoroutine(Answer(item));
+			Later(Answer(item));
 		}
 
 		static IEnumerator Answer(PurchasableItem item)
