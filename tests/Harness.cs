@@ -5,16 +5,16 @@ using UnityEngine;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
-// Starts the player's own scenes on a fresh engine and drives them with the player's commands.
+// Starts the player's own scenes on a fresh engine (restart: with the last run's saved data) and drives them with the player's commands.
 public static class Game
 {
 	static StringWriter s_Out;
 
-	public static void Start(int seed = 7, string lang = "en_US.UTF-8", bool menu = true)
+	public static void Start(int seed = 7, string lang = "en_US.UTF-8", bool menu = true, bool restart = false)
 	{
 		Environment.SetEnvironmentVariable("LANG", lang);
 		Engine.Reset();
-		Engine.prefsPath = Path.Combine(Path.GetTempPath(), "tests-" + Guid.NewGuid() + ".prefs");
+		if (!restart) Engine.prefsPath = Path.Combine(Path.GetTempPath(), "tests-" + Guid.NewGuid() + ".prefs");
 		UnityEngine.Random.InitState(seed);
 		Loader.manualStart = false;
 		typeof(Language).GetField("s_Strings", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);

@@ -161,8 +161,10 @@ public class JobTests
 		Game.Play();
 		Die();
 		var old = I;
+		var kept = new Object[] { SocialManager.s_Instance.gameObject, Valrolix.InAppPurchase.PurchaseManager.Instance.gameObject };
 		var s = Game.Run("click GameOverPlay", "wait 3", "screen");
 		Assert.True(old == null);
+		Assert.True(kept[0] && kept[0] == SocialManager.s_Instance.gameObject && kept[1] == Valrolix.InAppPurchase.PurchaseManager.Instance.gameObject);
 		Assert.DoesNotContain("MainMenu:", s);
 		Assert.DoesNotContain("GameOver:", s);
 		Assert.True(M.m_Ready);
@@ -268,9 +270,9 @@ public class JobTests
 		Assert.Contains("MainSettings(open)", Game.Run("click Settings", "screen"));
 		Assert.DoesNotContain("MainSettings(open)", Game.Run("click Settings", "screen"));
 		Assert.Contains("[Sound](sound_off)", Game.Run("click Sound", "screen"));
+		Game.Start(restart: true);
+		Assert.Contains("[Sound](sound_off)", Game.Run("screen"));
 		Game.Play();
-		Die();
-		Game.Run("click GameOverPlay", "wait 3");
 		Assert.True(AudioListener.pause);
 		Assert.True(Game.Get<AudioSource>(GameAudio.instance, "m_GameMusic").mute);
 		Die();
