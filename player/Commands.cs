@@ -23,7 +23,7 @@ public static class Commands
 				break;
 			case "back": Engine.Key(KeyCode.Escape); Engine.Frame(); break;
 			case "click": Click(a); break;
-			case "answer": if (!AndroidDialogs.Answer(a == "ok" ? "closed" : a)) Console.WriteLine("no dialog to answer " + a); break;
+			case "answer": if (!AndroidDialogs.Answer(a)) Console.WriteLine("no dialog to answer " + a); break;
 			case "focus": Engine.Focus(a != "off"); break;
 			case "screen": Screen(); break;
 			case "quit": return false;

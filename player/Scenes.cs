@@ -94,7 +94,6 @@ public static class Scenes
 	{
 		var s = g.AddComponent<AudioSource>();
 		s.loop = loop;
-		s.playOnAwake = false;
 		return s;
 	}
 

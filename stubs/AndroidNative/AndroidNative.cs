@@ -48,7 +48,7 @@ public class AndroidMessage
 	public static AndroidMessage Create(string title, string message)
 	{
 		var m = new AndroidMessage();
-		AndroidDialogs.Open("[AndroidMessage] " + title + ": " + message + " [ok]", r => { if (m.OnComplete != null) m.OnComplete(); });
+		AndroidDialogs.Open("[AndroidMessage] " + title + ": " + message + " [any answer closes it]", r => { if (m.OnComplete != null) m.OnComplete(); });
 		return m;
 	}
 }

@@ -40,10 +40,7 @@ namespace Unibill
 
 		public static void Initialise(List<PurchasableItem> runtimeProducts)
 		{
-			var items = new List<PurchasableItem>(JsonSerializer.Deserialize<PurchasableItem[]>(Resources.Load<TextAsset>("unibillInventory").text, new JsonSerializerOptions { IncludeFields = true }));
-			if (runtimeProducts != null)
-				items.AddRange(runtimeProducts);
-			AllPurchasableItems = items.ToArray();
+			AllPurchasableItems = JsonSerializer.Deserialize<PurchasableItem[]>(Resources.Load<TextAsset>("unibillInventory").text, new JsonSerializerOptions { IncludeFields = true });
 			Later(Ready());
 		}
 

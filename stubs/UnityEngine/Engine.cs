@@ -260,7 +260,6 @@ namespace UnityEngine
 				foreach (var g in s_Objects.ToArray())
 					if (g.transform.parent == null && !g.m_Keep && !g.m_Prefab) DestroyNow(g);
 			Application.loadedLevel = s.Key;
-			Application.loadedLevelName = name;
 			s_Pending = new List<Component>();
 			var pending = s_Pending;
 			try { s.Value(); }

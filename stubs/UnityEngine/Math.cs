@@ -13,7 +13,6 @@ namespace UnityEngine
 		public static Vector2 zero => new Vector2(0, 0); public static Vector2 one => new Vector2(1, 1);
 		public float magnitude => MathF.Sqrt(x * x + y * y);
 		public Vector2 normalized => ((Vector3)this).normalized;
-		public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
 		public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
 		public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
 		public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d); public static Vector2 operator *(float d, Vector2 a) => a * d;
@@ -37,10 +36,8 @@ namespace UnityEngine
 		public void Normalize() { this = normalized; }
 		public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
 		public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
-		public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
 		public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t) => a + (b - a) * t;
-		public static Vector3 MoveTowards(Vector3 c, Vector3 t, float max) { Vector3 d = t - c; float m = d.magnitude; return m <= max || m == 0 ? t : c + d / m * max; }
 		public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 		public static Vector3 Min(Vector3 a, Vector3 b) => new Vector3(MathF.Min(a.x, b.x), MathF.Min(a.y, b.y), MathF.Min(a.z, b.z));
 		public static Vector3 Max(Vector3 a, Vector3 b) => new Vector3(MathF.Max(a.x, b.x), MathF.Max(a.y, b.y), MathF.Max(a.z, b.z));
@@ -78,7 +75,7 @@ namespace UnityEngine
 			}
 			set { this = Euler(value); }
 		}
-		static float Deg(float r) { float d = Mathf.Repeat(r * Mathf.Rad2Deg, 360); return d >= 360 ? 0 : d; }
+		static float Deg(float r) { float d = (r * Mathf.Rad2Deg % 360 + 360) % 360; return d >= 360 ? 0 : d; }
 		public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
 		public static Quaternion LookRotation(Vector3 forward, Vector3 up)
 		{
@@ -96,12 +93,6 @@ namespace UnityEngine
 			return new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);
 		}
 		public static Quaternion Lerp(Quaternion a, Quaternion b, float t) { t = Mathf.Clamp01(t); return Mix(a, b, 1 - t, Dot(a, b) < 0 ? -t : t); }
-		public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-		{
-			t = Mathf.Clamp01(t); float d = Dot(a, b), s = d < 0 ? -1 : 1, th = MathF.Acos(MathF.Min(d * s, 1)), sn = MathF.Sin(th);
-			return sn < 1e-3f ? Lerp(a, b, t) : Mix(a, b, MathF.Sin((1 - t) * th) / sn, s * MathF.Sin(t * th) / sn);
-		}
-		public static float Angle(Quaternion a, Quaternion b) { float d = MathF.Min(MathF.Abs(Dot(a, b)), 1); return d > 1 - 1e-6f ? 0 : MathF.Acos(d) * 2 * Mathf.Rad2Deg; }
 		public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
 			a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y, a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
 			a.w * b.z + a.z * b.w + a.x * b.y - a.y * b.x, a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
@@ -113,7 +104,7 @@ namespace UnityEngine
 
 	public static class Mathf
 	{
-		public const float PI = MathF.PI, Deg2Rad = PI / 180, Rad2Deg = 180 / PI, Epsilon = float.Epsilon, Infinity = float.PositiveInfinity;
+		public const float PI = MathF.PI, Deg2Rad = PI / 180, Rad2Deg = 180 / PI, Epsilon = float.Epsilon;
 		internal static string S(string p, string f, params float[] v) => p + string.Join(", ", v.Select(e => e.ToString(f, CultureInfo.InvariantCulture))) + ")";
 		public static float Abs(float f) => MathF.Abs(f); public static int Abs(int i) => Math.Abs(i);
 		public static float Min(float a, float b) => a < b ? a : b; public static int Min(int a, int b) => a < b ? a : b;
@@ -125,20 +116,12 @@ namespace UnityEngine
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 		public static float LerpUnclamped(float a, float b, float t) => a + (b - a) * t;
 		public static float InverseLerp(float a, float b, float v) => a != b ? Clamp01((v - a) / (b - a)) : 0;
-		public static float MoveTowards(float c, float t, float max) => Abs(t - c) <= max ? t : c + Sign(t - c) * max;
 		public static bool Approximately(float a, float b) => Abs(b - a) < Max(1e-6f * Max(Abs(a), Abs(b)), Epsilon * 8);
-		public static float Floor(float f) => MathF.Floor(f); public static float Ceil(float f) => MathF.Ceiling(f);
-		public static float Round(float f) => MathF.Round(f); public static int FloorToInt(float f) => (int)MathF.Floor(f);
-		public static int CeilToInt(float f) => (int)MathF.Ceiling(f); public static int RoundToInt(float f) => (int)MathF.Round(f);
-		public static float Sign(float f) => f >= 0 ? 1 : -1; public static float Sqrt(float f) => MathF.Sqrt(f);
+		public static int FloorToInt(float f) => (int)MathF.Floor(f);
+		public static int RoundToInt(float f) => (int)MathF.Round(f);
 		public static float Pow(float f, float p) => MathF.Pow(f, p); public static float Sin(float f) => MathF.Sin(f);
-		public static float Cos(float f) => MathF.Cos(f); public static float Tan(float f) => MathF.Tan(f);
-		public static float Atan2(float y, float x) => MathF.Atan2(y, x); public static float Acos(float f) => MathF.Acos(f);
-		public static float Asin(float f) => MathF.Asin(f); public static float Exp(float f) => MathF.Exp(f);
-		public static float Log(float f) => MathF.Log(f);
-		public static float Repeat(float t, float l) => Clamp(t - Floor(t / l) * l, 0, l);
-		public static float PingPong(float t, float l) => l - Abs(Repeat(t, l * 2) - l);
-		public static float SmoothStep(float from, float to, float t) { t = Clamp01(t); return from + (to - from) * t * t * (3 - 2 * t); }
+		public static float Tan(float f) => MathF.Tan(f);
+		public static float Atan2(float y, float x) => MathF.Atan2(y, x);
 		internal static float Seg(int n, Func<int, float> time, float t, out int i, out int j)
 		{
 			i = 0;
@@ -159,17 +142,13 @@ namespace UnityEngine
 		public static float Range(float min, float max) => min + (max - min) * value;
 		static float R() => Range(-1f, 1);
 		public static Vector3 insideUnitSphere { get { Vector3 v; do v = new Vector3(R(), R(), R()); while (v.sqrMagnitude > 1); return v; } }
-		public static Vector2 insideUnitCircle { get { Vector3 v; do v = new Vector3(R(), R()); while (v.sqrMagnitude > 1); return v; } }
-		public static Vector3 onUnitSphere => insideUnitSphere.normalized;
 	}
 
 	public struct Color
 	{
 		public float r, g, b, a;
 		public Color(float r, float g, float b, float a = 1) { this.r = r; this.g = g; this.b = b; this.a = a; }
-		public static Color white => new Color(1, 1, 1); public static Color black => new Color(0, 0, 0); public static Color red => new Color(1, 0, 0);
-		public static Color green => new Color(0, 1, 0); public static Color blue => new Color(0, 0, 1); public static Color clear => new Color();
-		public static Color gray => new Color(0.5f, 0.5f, 0.5f); public static Color yellow => new Color(1, 0.92156863f, 0.015686275f);
+		public static Color white => new Color(1, 1, 1);
 		public static Color Lerp(Color x, Color y, float t) => x + (y - x) * Mathf.Clamp01(t);
 		public static Color operator +(Color x, Color y) => new Color(x.r + y.r, x.g + y.g, x.b + y.b, x.a + y.a);
 		public static Color operator -(Color x, Color y) => x + y * -1;
@@ -205,23 +184,16 @@ namespace UnityEngine
 	{
 		public Keyframe[] keys;
 		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
-		public int AddKey(float t, float v)
-		{
-			if (keys.Any(k => k.time == t)) return -1;
-			keys = keys.Append(new Keyframe(t, v)).OrderBy(k => k.time).ToArray(); return Array.FindIndex(keys, k => k.time == t);
-		}
 		public float Evaluate(float t)
 		{
 			var k = keys; if (k.Length == 0) return 0; float f = Mathf.Seg(k.Length, n => k[n].time, t, out int i, out int j); return Mathf.LerpUnclamped(k[i].value, k[j].value, f);
 		}
-		public static AnimationCurve Linear(float t0, float v0, float t1, float v1) => new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1));
 	}
 
 	public struct Rect
 	{
 		public float x, y, width, height;
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-		public bool Contains(Vector2 p) => p.x >= x && p.x < x + width && p.y >= y && p.y < y + height;
 	}
 
 	public struct Bounds
@@ -230,10 +202,8 @@ namespace UnityEngine
 		public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
 		public Vector3 size { get => extents * 2; set => extents = value * 0.5f; }
 		public Vector3 min => center - extents; public Vector3 max => center + extents;
-		public void SetMinMax(Vector3 min, Vector3 max) { extents = (max - min) * 0.5f; center = min + extents; }
 		public bool Contains(Vector3 p) => Intersects(new Bounds(p, Vector3.zero));
 		public bool Intersects(Bounds o) { Vector3 d = o.center - center, e = o.extents + extents; return MathF.Abs(d.x) <= e.x && MathF.Abs(d.y) <= e.y && MathF.Abs(d.z) <= e.z; }
-		public void Encapsulate(Vector3 p) { SetMinMax(Vector3.Min(min, p), Vector3.Max(max, p)); }
 	}
 
 	public struct Plane

@@ -23,8 +23,6 @@ namespace UnityEngine
 		protected internal virtual Object CloneAsset() { var c = (Object)MemberwiseClone(); c.m_Destroyed = false; return c; }
 
 		public static void Destroy(Object o) { Engine.Destroy(o); }
-		public static void Destroy(Object o, float t) { Engine.Destroy(o); }
-		public static void DestroyImmediate(Object o) { Engine.DestroyNow(o); }
 		public static void DontDestroyOnLoad(Object o)
 		{
 			GameObject g = o is Component ? ((Component)o).gameObject : o as GameObject;
@@ -48,7 +46,7 @@ namespace UnityEngine
 	public sealed class GameObject : Object
 	{
 		[NonSerialized] internal List<Component> m_Components = new List<Component>();
-		[NonSerialized] internal bool m_ActiveSelf = true, m_Prefab, m_Keep, m_Awoken;
+		[NonSerialized] internal bool m_ActiveSelf = true, m_Prefab, m_Keep;
 		public string tag = "Untagged";
 		public int layer;
 		public Transform transform { get { return (Transform)m_Components[0]; } }
@@ -81,16 +79,13 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T>() { foreach (var c in m_Components) if (c is T && !c.m_Destroyed) return (T)(object)c; return default(T); }
-		public Component GetComponent(Type t) { foreach (var c in m_Components) if (t.IsInstanceOfType(c) && !c.m_Destroyed) return c; return null; }
 		public T[] GetComponents<T>() { var r = new List<T>(); foreach (var c in m_Components) if (c is T && !c.m_Destroyed) r.Add((T)(object)c); return r.ToArray(); }
-		public T GetComponentInChildren<T>(bool includeInactive = false) { var a = GetComponentsInChildren<T>(includeInactive); return a.Length > 0 ? a[0] : default(T); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
 			var r = new List<T>();
 			Engine.Walk(transform, g => { if (includeInactive || g.activeInHierarchy) r.AddRange(g.GetComponents<T>()); });
 			return r.ToArray();
 		}
-		public T GetComponentInParent<T>() { for (var t = transform; t != null; t = t.parent) { var c = t.gameObject.GetComponent<T>(); if (c != null) return c; } return default(T); }
 
 		public bool activeSelf { get { return m_ActiveSelf; } }
 		public bool activeInHierarchy { get { var p = transform.parent; return m_ActiveSelf && !m_Prefab && !m_Destroyed && (p == null || p.gameObject.activeInHierarchy); } }
@@ -100,7 +95,6 @@ namespace UnityEngine
 			m_ActiveSelf = value;
 			Engine.Refresh(this);
 		}
-		public bool CompareTag(string t) { return tag == t; }
 
 		public void SendMessage(string method) { SendMessage(method, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string method, SendMessageOptions options) { SendMessage(method, null, options); }
@@ -131,12 +125,8 @@ namespace UnityEngine
 		public override string name { get { return m_GameObject.name; } set { m_GameObject.name = value; } }
 		public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
 		public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-		public Component GetComponent(Type t) { return m_GameObject.GetComponent(t); }
 		public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
-		public T GetComponentInChildren<T>(bool includeInactive = false) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
-		public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
-		public bool CompareTag(string t) { return tag == t; }
 		public void SendMessage(string method) { m_GameObject.SendMessage(method); }
 		public void SendMessage(string method, SendMessageOptions o) { m_GameObject.SendMessage(method, o); }
 		public void SendMessage(string method, object value, SendMessageOptions o = SendMessageOptions.RequireReceiver) { m_GameObject.SendMessage(method, value, o); }
@@ -147,7 +137,6 @@ namespace UnityEngine
 	{
 		bool m_On = true;
 		public bool enabled { get { return m_On; } set { if (m_On == value) return; m_On = value; Engine.Refresh(m_GameObject); } }
-		public bool isActiveAndEnabled { get { return m_On && m_GameObject.activeInHierarchy; } }
 		internal override bool IsOn { get { return m_On; } }
 	}
 
@@ -171,15 +160,11 @@ namespace UnityEngine
 			var m = Engine.Message(GetType(), method, null);
 			return StartCoroutine((IEnumerator)m.Invoke(this, null));
 		}
-		public void StopAllCoroutines() { Engine.StopCoroutines(this); }
 		public void Invoke(string method, float time) { Engine.Invoke(this, method, time); }
-		public void CancelInvoke() { Engine.s_Invokes.RemoveAll(i => i.m_Owner == this); }
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class ScriptableObject : Object
 	{
-		public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
 		public static ScriptableObject CreateInstance(Type t) { return (ScriptableObject)Activator.CreateInstance(t, true); }
 	}
 
@@ -217,10 +202,7 @@ namespace UnityEngine
 			Engine.Refresh(gameObject);
 		}
 		public Transform root { get { var t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
-		public int childCount { get { return m_Children.Count; } }
-		public Transform GetChild(int i) { return m_Children[i]; }
 		public IEnumerator GetEnumerator() { return m_Children.ToArray().GetEnumerator(); }
-		public Transform Find(string n) { foreach (var c in m_Children) if (c.name == n) return c; return null; }
 
 		public Vector3 lossyScale { get { return m_Parent == null ? localScale : Vector3.Scale(m_Parent.lossyScale, localScale); } }
 		public Vector3 position
@@ -236,15 +218,12 @@ namespace UnityEngine
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
 			var l = Quaternion.Inverse(rotation) * (p - position); var s = lossyScale;
 			return new Vector3(s.x == 0 ? 0 : l.x / s.x, s.y == 0 ? 0 : l.y / s.y, s.z == 0 ? 0 : l.z / s.z);
 		}
-		public void Rotate(Vector3 euler) { localRotation = localRotation * Quaternion.Euler(euler); }
 		public void RotateAround(Vector3 point, Vector3 axis, float angle)
 		{
 			var q = Quaternion.AngleAxis(angle, axis);
@@ -255,8 +234,5 @@ namespace UnityEngine
 		public void LookAt(Vector3 target) { var d = target - position; if (d != Vector3.zero) rotation = Quaternion.LookRotation(d); }
 	}
 
-	public sealed class RectTransform : Transform
-	{
-		public Vector2 anchoredPosition, sizeDelta;
-	}
+	public sealed class RectTransform : Transform { }
 }

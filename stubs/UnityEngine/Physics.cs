@@ -176,15 +176,5 @@ namespace UnityEngine
 		public static implicit operator LayerMask(int value) => new LayerMask { value = value };
 
 		public static int NameToLayer(string layerName) => layerName == "" ? -1 : System.Array.IndexOf(s_Names, layerName);
-
-		public static string LayerToName(int layer) => layer >= 0 && layer < s_Names.Length ? s_Names[layer] : "";
-
-		public static int GetMask(params string[] layerNames)
-		{
-			int m = 0;
-			foreach (string n in layerNames)
-				if (NameToLayer(n) >= 0) m |= 1 << NameToLayer(n);
-			return m;
-		}
 	}
 }

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
 	public sealed class Canvas : Behaviour { }
-	public sealed class CanvasGroup : Component { public bool blocksRaycasts = true, interactable = true; public float alpha = 1f; }
+	public sealed class CanvasGroup : Component { public bool blocksRaycasts = true; }
 }
 
 namespace UnityEngine.Events
@@ -15,8 +15,6 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction> m_Listeners = new List<UnityAction>();
 		public void AddListener(UnityAction a) { m_Listeners.Add(a); }
-		public void RemoveListener(UnityAction a) { m_Listeners.Remove(a); }
-		public void RemoveAllListeners() { m_Listeners.Clear(); }
 		public void Invoke() { foreach (var a in m_Listeners.ToArray()) a(); }
 	}
 }
@@ -26,7 +24,7 @@ namespace UnityEngine.UI
 	public class Graphic : Behaviour { public Color color = Color.white; }
 	public class Image : Graphic { public Sprite sprite; }
 	public class Text : Graphic { public string text = ""; public Font font; }
-	public struct SpriteState { public Sprite highlightedSprite, pressedSprite, disabledSprite; }
+	public struct SpriteState { public Sprite pressedSprite; }
 	public class Selectable : Behaviour { public bool interactable = true; public SpriteState spriteState; }
 	public class Button : Selectable
 	{
