@@ -7,6 +7,8 @@ public static class Program
 	{
 		Scenes.Register();
 		Application.LoadLevel(0);
+		// The load, then the first frame of the Loader scene, which asks for the sign-in on a first launch.
+		Engine.Frame();
 		Engine.Frame();
 		string line;
 		while (!Engine.quit && (line = Console.ReadLine()) != null)

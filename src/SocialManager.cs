@@ -157,8 +157,7 @@ public class SocialManager : MonoBehaviour {
     {
         SaveAuthProgress(success);
 
-        // Only the first OnAuth loads achievements and fires the callback. Later calls just store
-        // the result.
+        // Only the first OnAuth loads achievements. Every OnAuth ends in the callback.
         if (!m_Initialized)
         {
             m_Initialized = true;
@@ -171,6 +170,14 @@ public class SocialManager : MonoBehaviour {
                 OnAfterAuthAfterAchievements(null);
             }
         }
+        else
+        {
+            m_Authenticating = false;
+            if (authCallback != null)
+            {
+                authCallback();
+            }
+        }
     }
 
     void OnAfterAuthAfterAchievements(IAchievement[] achievements)
@@ -179,8 +186,8 @@ public class SocialManager : MonoBehaviour {
 
         if (!m_Authenticated)
         {
-            // Counts as authenticated only if achievements loaded. Once true, the callback never
-            // fires again.
+            // Counts as authenticated only if achievements loaded. Only the first OnAuth comes
+            // here.
             m_Authenticated = achievements!=null;
             m_Authenticating = false;
             if (authCallback != null)

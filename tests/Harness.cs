@@ -5,7 +5,7 @@ using UnityEngine;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
-// Starts the player's own scenes on a fresh engine (restart: with the last run's saved data) and drives them with the player's commands.
+// Starts the player's own scenes on a fresh engine (restart: with the last run's saved data, so no sign-in is asked) and drives them with the player's commands.
 public static class Game
 {
 	static StringWriter s_Out;
@@ -22,8 +22,10 @@ public static class Game
 		Console.SetOut(s_Out);
 		Scenes.Register();
 		Application.LoadLevel(0);
+		// The load, then the first frame of the Loader scene, which asks for the sign-in on a first launch.
 		Engine.Frame();
-		if (menu) Run("wait 3");
+		Engine.Frame();
+		if (menu) Run("wait 1", restart ? "" : "answer yes", "wait 3");
 	}
 
 	// Runs player commands and returns what they printed.

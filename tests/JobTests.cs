@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using GooglePlayGames;
 using Unibill;
 using UnityEngine;
 using UnityEngine.Cloud.Analytics;
@@ -24,7 +23,8 @@ public class JobTests
 	public void Job01_StartShowsTheMenuAndTheMonsterWaits()
 	{
 		Game.Start(menu: false);
-		var s = Game.Run("wait 1", "screen");
+		Assert.DoesNotContain("[Play]", Game.Run("wait 1", "screen"));
+		var s = Game.Run("answer yes", "wait 1", "screen");
 		Assert.Contains("[PlayGames] signed in", s);
 		Assert.Contains("[Play]", s);
 		Assert.DoesNotContain("[Shop]", s);
@@ -134,7 +134,7 @@ public class JobTests
 		Game.Start(menu: false);
 		PlayerPrefs.SetInt("MaxScore", 2);
 		PlayerPrefs.SetInt("NGames", 3);
-		Game.Run("wait 3");
+		Game.Run("wait 1", "answer yes", "wait 3");
 		Game.Play();
 		Game.Run("wait 3");
 		M.m_Coins = 9;
@@ -235,7 +235,7 @@ public class JobTests
 	{
 		Game.Start(menu: false);
 		Unibiller.RecordPurchase("001");
-		var s = Game.Run("wait 3", "screen");
+		var s = Game.Run("wait 0.1", "answer yes", "wait 3", "screen");
 		Assert.Equal(1, PlayerPrefs.GetInt("m_AdsRemoved"));
 		Assert.DoesNotContain("[RemoveAds]", s);
 		PlayerPrefs.SetInt("NGames", 3);
@@ -250,12 +250,14 @@ public class JobTests
 	public void Job11_GooglePlaySignsInAndShowsWhatWasReported()
 	{
 		Game.Start(menu: false);
-		PlayGamesPlatform.signInSucceeds = false;
-		Assert.Contains("sign-in failed", Game.Run("wait 3"));
+		Assert.Contains("sign-in failed", Game.Run("wait 1", "answer no", "wait 3"));
 		Assert.Contains("[GooglePlay]", Game.Run("click Settings", "screen"));
-		PlayGamesPlatform.signInSucceeds = true;
-		Assert.Contains("[PlayGames] signed in", Game.Run("click Leaderboards", "wait 1.1"));
-		Assert.DoesNotContain("[GooglePlay]", Game.Run("screen"));
+		Assert.DoesNotContain("[GooglePlay]", Game.Run("click GooglePlay", "answer yes", "screen"));
+		Game.Start(menu: false);
+		Game.Run("wait 1", "answer no", "wait 3");
+		var s = Game.Run("click Leaderboards", "answer yes");
+		Assert.Contains("[GoogleAnalytics] screen Leaderboards", s);
+		Assert.Contains("[PlayGames] leaderboard", s);
 		Game.Play();
 		int floor = M.currentFloor;
 		Die();
@@ -328,8 +330,7 @@ public class JobTests
 		Game.Run("click DeleteData", "wait 1");
 		Assert.False(PlayerPrefs.HasKey("Coins"));
 		Assert.False(PlayerPrefs.HasKey("SoundMuted"));
-		Assert.Equal(0, Application.loadedLevel);
-		Assert.True(Object.FindObjectOfType<Loader>() != null);
+		Assert.Contains("bank 0, best 0", Game.Run("answer yes", "wait 3", "screen"));
 	}
 
 	[Fact]

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-using GooglePlayGames;
 using Unibill;
 using UnityEngine;
 using Valrolix.InAppPurchase;
@@ -254,9 +253,14 @@ public class RuleTests
 	{
 		Game.Start(menu: false);
 		var sm = SocialManager.s_Instance;
-		bool called = false;
-		Assert.DoesNotContain("silent", Log(() => sm.Authenticate(() => called = true, false)));
-		Assert.True(called && sm.authenticated);
+		int called = 0;
+		Game.Run("wait 1", "answer no");
+		Assert.Equal(0, PlayerPrefs.GetInt("SocialAuthSuccess", -1));
+		Assert.Contains("signed in (silent)", Log(() => sm.Authenticate(() => called++, false)));
+		Assert.True(called == 1 && sm.IsAuthenticated && !sm.authenticated);
+		sm.Authenticate(() => called++, true);
+		Game.Run("answer yes");
+		Assert.Equal(2, called);
 		sm.ReportProgress("reach100", 150d);
 		Assert.Contains("ach_reach100 100%", Log(sm.ShowAchievementsUI));
 		bool answer = true;
@@ -264,12 +268,6 @@ public class RuleTests
 		Assert.False(answer);
 		Assert.False(sm.ReportIncrementalProgress("nope", 1, 10));
 		Assert.False(sm.ReportScore("nope", 5));
-		PlayGamesPlatform.signInSucceeds = false;
-		called = false;
-		Assert.Contains("sign-in failed (silent)", Log(() => sm.Authenticate(() => called = true, false)));
-		Assert.Equal(0, PlayerPrefs.GetInt("SocialAuthSuccess", -1));
-		Assert.False(called);
-		Assert.DoesNotContain("silent", Log(() => sm.Authenticate(null, true)));
 	}
 
 	[Fact]

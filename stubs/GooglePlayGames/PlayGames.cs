@@ -1,4 +1,4 @@
-// Stand-in for the Google Play Games plugin: sign-in, achievements and leaderboards kept in memory.
+// Stand-in for the Google Play Games plugin: sign-in asked through the open dialogs, achievements and leaderboards kept in memory.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -39,7 +39,6 @@ namespace GooglePlayGames
 			public override string ToString() { return id + " " + (steps >= 0 ? steps + " steps" : percentCompleted + "%"); }
 		}
 
-		public static bool signInSucceeds = true;
 		public static bool DebugLogEnabled;
 		static PlayGamesPlatform s_Instance;
 
@@ -47,7 +46,6 @@ namespace GooglePlayGames
 		{
 			Engine.resetting += () =>
 			{
-				signInSucceeds = true;
 				DebugLogEnabled = false;
 				s_Instance = null;
 			};
@@ -73,10 +71,19 @@ namespace GooglePlayGames
 
 		public void Authenticate(Action<bool> callback) { Authenticate(callback, false); }
 
+		// A silent sign-in is an account that signed in before; any other asks the user, as the account chooser does.
 		public void Authenticate(Action<bool> callback, bool silent)
 		{
-			m_Authenticated = signInSucceeds;
-			Debug.Log("[PlayGames] " + (m_Authenticated ? "signed in" : "sign-in failed") + (silent ? " (silent)" : ""));
+			if (silent)
+				SignedIn(AndroidDialogResult.YES, callback, " (silent)");
+			else
+				AndroidDialogs.Open("[PlayGames] sign in with Google Play Games? [yes/no]", r => SignedIn(r, callback, ""));
+		}
+
+		void SignedIn(AndroidDialogResult answer, Action<bool> callback, string how)
+		{
+			m_Authenticated = answer == AndroidDialogResult.YES;
+			Debug.Log("[PlayGames] " + (m_Authenticated ? "signed in" : "sign-in failed") + how);
 			callback(m_Authenticated);
 		}
 
@@ -90,6 +97,7 @@ namespace GooglePlayGames
 
 		public void IncrementAchievement(string achievementID, int steps, Action<bool> callback)
 		{
+			if (!m_Authenticated) { callback(false); return; }
 			Achievement a = Get(achievementID);
 			a.steps = Math.Max(a.steps, 0) + steps;
 			Debug.Log("[PlayGames] achievement " + achievementID + " +" + steps + " steps");
@@ -99,6 +107,7 @@ namespace GooglePlayGames
 
 		public void ReportProgress(string achievementID, double progress, Action<bool> callback)
 		{
+			if (!m_Authenticated) { callback(false); return; }
 			Achievement a = Get(achievementID);
 			a.percentCompleted = Math.Max(a.percentCompleted, progress);
 			Debug.Log("[PlayGames] achievement " + achievementID + " " + progress + "%");
@@ -108,6 +117,7 @@ namespace GooglePlayGames
 		public void ReportScore(long score, string board, Action<bool> callback)
 		{
 			long best;
+			if (!m_Authenticated) { callback(false); return; }
 			Debug.Log("[PlayGames] score " + score + " on " + board);
 			if (!m_Scores.TryGetValue(board, out best) || score > best)
 				m_Scores[board] = score;
