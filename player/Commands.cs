@@ -45,7 +45,7 @@ public static class Commands
 	static void Click(string name)
 	{
 		foreach (var b in UnityEngine.Object.FindObjectsOfType<Button>())
-			if (b.name == name && b.enabled && b.interactable)
+			if (b.name == name && b.enabled && b.interactable && CanvasGroup.Raycastable(b.transform))
 			{
 				b.onClick.Invoke();
 				return;

@@ -316,6 +316,9 @@ public static class Scenes
 		var floors = Txt(hud, "Floors", "0");
 		var pause = Btn(hud, "Pause", ifc.Pause);
 		var pm = U("PauseMenu", hud, false);
+		var pmBack = Img(pm, "PauseBackground", null);
+		R(pm).anchorMin = R(pmBack).anchorMin = Vector2.zero;
+		R(pm).anchorMax = R(pmBack).anchorMax = Vector2.one;
 		Txt(pm, "PauseTitle", "PAUSE", true);
 		Btn(pm, "Resume", ifc.Pause);
 		Btn(pm, "GoToGameOver", ifc.GoToGameOver);

@@ -374,7 +374,7 @@ public class JobTests
 	{
 		Game.Start();
 		Assert.Contains("launch 000000000", AppsFlyer.tracked);
-		Game.Run("click RateMyApp", "answer remind", "click RemoveAds");
+		Game.Run("click RateMyApp", "answer remind", "click RemoveAds", "wait 1", "answer yes");
 		Game.Play();
 		Game.Run("click Pause", "click Pause");
 		Die();

@@ -215,6 +215,19 @@ public class RuleTests
 	}
 
 	[Fact]
+	public void CoveredUiTakesNeitherTapsNorClicks()
+	{
+		Game.Start();
+		Assert.Contains("no active button Play", Game.Run("click Shop", "click Play"));
+		Game.Run("click CloseShop");
+		Game.Play();
+		Game.Run("wait 1", "click Pause", "tap");
+		Assert.False(Game.Get<bool>(Monster.instance, "m_reach50NoPunch"));
+		Game.Run("click Resume", "tap");
+		Assert.True(Game.Get<bool>(Monster.instance, "m_reach50NoPunch"));
+	}
+
+	[Fact]
 	public void CatalogReadsUnlocksOnceAndCountsAgainstFullTotal()
 	{
 		Game.Start();

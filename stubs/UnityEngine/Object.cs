@@ -234,5 +234,5 @@ namespace UnityEngine
 		public void LookAt(Vector3 target) { var d = target - position; if (d != Vector3.zero) rotation = Quaternion.LookRotation(d); }
 	}
 
-	public sealed class RectTransform : Transform { }
+	public sealed class RectTransform : Transform { public Vector2 anchorMin = new Vector2(.5f, .5f), anchorMax = new Vector2(.5f, .5f); }
 }
