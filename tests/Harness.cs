@@ -13,6 +13,7 @@ public static class Game
 	public static void Start(int seed = 7, string lang = "en_US.UTF-8", bool menu = true, bool restart = false)
 	{
 		Environment.SetEnvironmentVariable("LANG", lang);
+		Environment.SetEnvironmentVariable("SHARE_SERVICES", null);
 		Engine.Reset();
 		if (!restart) Engine.prefsPath = Path.Combine(Path.GetTempPath(), "tests-" + Guid.NewGuid() + ".prefs");
 		UnityEngine.Random.InitState(seed);

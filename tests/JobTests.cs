@@ -217,13 +217,13 @@ public class JobTests
 	public void Job10_RemoveAdsUnpaidFailsAndTheButtonWorksAgain()
 	{
 		Game.Start();
-		foreach (var b in new[] { "click RemoveAds", "click Restore" })
+		foreach (var (b, answer, message) in new[] { ("click RemoveAds", "answer yes", "has failed"), ("click Restore", "answer no", "has been cancelled") })
 		{
 			var s = Game.Run(b, b, "screen");
 			Assert.Single(s.Split('\n'), l => l.StartsWith("[Unibill] purchase 001"));
 			Assert.Contains("Spinner:", s);
-			s = Game.Run("wait 1", "screen");
-			Assert.Contains("[AndroidMessage] INFO: The purchase has failed", s);
+			s = Game.Run(answer, "screen", "answer yes");
+			Assert.Contains("[AndroidMessage] INFO: The purchase " + message, s);
 			Assert.DoesNotContain("Spinner:", s);
 			Assert.Contains("[RemoveAds]", s);
 		}
@@ -297,21 +297,26 @@ public class JobTests
 		int floor = M.currentFloor;
 		Die();
 		Assert.Contains("[OpenURL] https://twitter.com/intent/tweet?text=I+climbed+" + floor + "+floors%21+http%3A%2F%2Flink.example%2Fapp&lang=EN", Game.Run("click Twitter", "wait 0.1"));
+		System.Environment.SetEnvironmentVariable("SHARE_SERVICES", "Twitter");
+		var s = Game.Run("click Twitter", "wait 0.1");
+		Assert.Contains("[Native] Twitter share sheet: I climbed " + floor + " floors!", s);
+		Assert.DoesNotContain("[OpenURL]", s);
 		Assert.Contains("[AndroidDialog] EXIT", Game.Run("back"));
 		Assert.Contains("[Application] quit", Game.Run("answer yes"));
 		Assert.True(Engine.quit);
 	}
 
 	[Theory]
-	[InlineData("es_ES.UTF-8", "Valora el juego", "PlayLabel: JUGAR", "He+subido", "ES", "EN")]
-	[InlineData("en_US.UTF-8", "Rate the game", "PlayLabel: PLAY", "I+climbed", "EN", "ES")]
-	public void Job14_LocalizationFollowsTheSystemLanguage(string lang, string rate, string label, string tweet, string code, string other)
+	[InlineData("es_ES.UTF-8", "Valora el juego", "PlayLabel: JUGAR", "He+subido", "ES", "ES")]
+	[InlineData("en_US.UTF-8", "Rate the game", "PlayLabel: PLAY", "I+climbed", "EN", "EN")]
+	[InlineData("fr_FR.UTF-8", "Rate the game", "PlayLabel: PLAY", "I+climbed", "EN", "ES")]
+	public void Job14_LocalizationFollowsTheSystemLanguage(string lang, string rate, string label, string tweet, string code, string tagline)
 	{
 		Game.Start(lang: lang);
 		var s = Game.Run("screen", "click RateMyApp");
 		Assert.Contains(label, s);
-		Assert.Contains("Tagline" + code, s);
-		Assert.DoesNotContain("Tagline" + other, s);
+		Assert.Contains("Tagline" + tagline, s);
+		Assert.DoesNotContain("Tagline" + (tagline == "EN" ? "ES" : "EN"), s);
 		Assert.Contains("[AndroidRateUsPopUp] " + rate, s);
 		Game.Play();
 		Die();
@@ -374,7 +379,7 @@ public class JobTests
 	{
 		Game.Start();
 		Assert.Contains("launch 000000000", AppsFlyer.tracked);
-		Game.Run("click RateMyApp", "answer remind", "click RemoveAds", "wait 1", "answer yes");
+		Game.Run("click RateMyApp", "answer remind", "click RemoveAds", "answer no", "answer yes");
 		Game.Play();
 		Game.Run("click Pause", "click Pause");
 		Die();

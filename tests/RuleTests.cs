@@ -287,7 +287,7 @@ public class RuleTests
 	public void PurchaseFailureReenablesAndOnlyRemoveAdsRemovesAds()
 	{
 		Game.Start();
-		var s = Game.Run("click RemoveAds", "click RemoveAds", "wait 1");
+		var s = Game.Run("click RemoveAds", "click RemoveAds", "answer yes");
 		Assert.Equal(2, s.Split("purchase 001").Length);
 		Assert.Contains("[AndroidMessage] INFO: The purchase has failed", s);
 		Assert.False(Interface.s_Instance.m_Spinner.gameObject.activeSelf);

@@ -1,4 +1,5 @@
-// Stand-in for the native share plugin (namespace Core): no native service here, so the game takes its web path.
+// Stand-in for the native share plugin (namespace Core): SHARE_SERVICES names the device's share services (for example SHARE_SERVICES=Twitter); unset, there are none and the game takes its web path.
+using System;
 using UnityEngine;
 
 namespace Core
@@ -7,7 +8,11 @@ namespace Core
 
 	public static class Native
 	{
-		public static bool IsServiceAvailable(ServiceType service) { return false; }
+		public static bool IsServiceAvailable(ServiceType service)
+		{
+			var services = (Environment.GetEnvironmentVariable("SHARE_SERVICES") ?? "").Split(',', ' ');
+			return Array.Exists(services, s => s.Equals(service.ToString(), StringComparison.OrdinalIgnoreCase));
+		}
 
 		public static void PresentSocialComposeView(ServiceType service, string message, Texture2D image)
 		{

@@ -1,4 +1,4 @@
-// Stand-in for the Unibill in-app billing library: reads its inventory and answers every purchase unpaid.
+// Stand-in for the Unibill in-app billing library: reads its inventory, asks the user on a store sheet and answers every purchase unpaid.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -69,16 +69,13 @@ namespace Unibill
 		public static void initiatePurchase(string id, string payload)
 		{
 			PurchasableItem item = Array.Find(AllPurchasableItems, i => i.Id == id);
-			Debug.Log("[Unibill] purchase " + id + " " + item.localizedTitle + " " + item.localizedPriceString + ": store sheet shown");
-			Later(Answer(item));
-		}
-
-		static IEnumerator Answer(PurchasableItem item)
-		{
-			yield return new WaitForSeconds(0.5f);
-			var e = s_Purchases.Contains(item.Id) ? onPurchaseComplete : onPurchaseFailed;
-			if (e != null)
-				e(item);
+			// Bought on yes, but billing answers unpaid: only a purchase a test recorded completes.
+			AndroidDialogs.Open("[Unibill] purchase " + id + " " + item.localizedTitle + " " + item.localizedPriceString + ": buy? [yes/no]", r =>
+			{
+				var e = r != AndroidDialogResult.YES ? onPurchaseCancelled : s_Purchases.Contains(item.Id) ? onPurchaseComplete : onPurchaseFailed;
+				if (e != null)
+					e(item);
+			});
 		}
 
 		public static void restoreTransactions()
