@@ -5,11 +5,7 @@ public static class Program
 {
 	public static void Main()
 	{
-		Scenes.Register();
-		Application.LoadLevel(0);
-		// The load, then the first frame of the Loader scene, which asks for the sign-in on a first launch.
-		Engine.Frame();
-		Engine.Frame();
+		Scenes.Launch();
 		string line;
 		while (!Engine.quit && (line = Console.ReadLine()) != null)
 		{

@@ -104,7 +104,16 @@ public static class Scenes
 		return g;
 	}
 
-	public static void Register()
+	// Registers the scenes and loads the Loader: the load, then its first frame, which asks for the sign-in on a first launch.
+	public static void Launch()
+	{
+		Register();
+		Application.LoadLevel(0);
+		Engine.Frame();
+		Engine.Frame();
+	}
+
+	static void Register()
 	{
 		s_Font = new Font("Arial");
 		for (int i = 0; i < Ids.Length; i++)

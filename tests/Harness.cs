@@ -21,12 +21,8 @@ public static class Game
 		typeof(Language).GetField("s_Strings", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 		s_Out = new StringWriter();
 		Console.SetOut(s_Out);
-		Scenes.Register();
-		Application.LoadLevel(0);
-		// The load, then the first frame of the Loader scene, which asks for the sign-in on a first launch.
-		Engine.Frame();
-		Engine.Frame();
-		if (menu) Run("wait 1", restart ? "" : "answer yes", "wait 3");
+		Scenes.Launch();
+		if (menu) Run(restart ? "" : "answer yes", "wait 3");
 	}
 
 	// Runs player commands and returns what they printed.

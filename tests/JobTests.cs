@@ -134,7 +134,7 @@ public class JobTests
 		Game.Start(menu: false);
 		PlayerPrefs.SetInt("MaxScore", 2);
 		PlayerPrefs.SetInt("NGames", 3);
-		Game.Run("wait 1", "answer yes", "wait 3");
+		Game.Run("answer yes", "wait 3");
 		Game.Play();
 		Game.Run("wait 3");
 		M.m_Coins = 9;
@@ -235,7 +235,7 @@ public class JobTests
 	{
 		Game.Start(menu: false);
 		Unibiller.RecordPurchase("001");
-		var s = Game.Run("wait 0.1", "answer yes", "wait 3", "screen");
+		var s = Game.Run("answer yes", "wait 3", "screen");
 		Assert.Equal(1, PlayerPrefs.GetInt("m_AdsRemoved"));
 		Assert.DoesNotContain("[RemoveAds]", s);
 		PlayerPrefs.SetInt("NGames", 3);
@@ -250,11 +250,11 @@ public class JobTests
 	public void Job11_GooglePlaySignsInAndShowsWhatWasReported()
 	{
 		Game.Start(menu: false);
-		Assert.Contains("sign-in failed", Game.Run("wait 1", "answer no", "wait 3"));
+		Assert.Contains("sign-in failed", Game.Run("answer no", "wait 3"));
 		Assert.Contains("[GooglePlay]", Game.Run("click Settings", "screen"));
 		Assert.DoesNotContain("[GooglePlay]", Game.Run("click GooglePlay", "answer yes", "screen"));
 		Game.Start(menu: false);
-		Game.Run("wait 1", "answer no", "wait 3");
+		Game.Run("answer no", "wait 3");
 		var s = Game.Run("click Leaderboards", "answer yes");
 		Assert.Contains("[GoogleAnalytics] screen Leaderboards", s);
 		Assert.Contains("[PlayGames] leaderboard", s);

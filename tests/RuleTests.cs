@@ -267,7 +267,7 @@ public class RuleTests
 		Game.Start(menu: false);
 		var sm = SocialManager.s_Instance;
 		int called = 0;
-		Game.Run("wait 1", "answer no");
+		Game.Run("answer no");
 		Assert.Equal(0, PlayerPrefs.GetInt("SocialAuthSuccess", -1));
 		Assert.Contains("signed in (silent)", Log(() => sm.Authenticate(() => called++, false)));
 		Assert.True(called == 1 && sm.IsAuthenticated && !sm.authenticated);

@@ -116,8 +116,8 @@ namespace GooglePlayGames
 
 		public void ReportScore(long score, string board, Action<bool> callback)
 		{
-			long best;
 			if (!m_Authenticated) { callback(false); return; }
+			long best;
 			Debug.Log("[PlayGames] score " + score + " on " + board);
 			if (!m_Scores.TryGetValue(board, out best) || score > best)
 				m_Scores[board] = score;
