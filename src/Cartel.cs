@@ -24,6 +24,13 @@ public class Cartel : MonoBehaviour
 	Flameguy	 m_FlameguyInstance;
 	Hammer		 m_HammerInstance;
 
+	// A left interior instance whose type the right side also gets, so that OnDisable stores both.
+	Fire		 m_FireLeftInstance;
+	Police		 m_PoliceLeftInstance;
+	People		 m_PeopleLeftInstance;
+	Militar		 m_MilitarLeftInstance;
+	Flameguy	 m_FlameguyLeftInstance;
+
 	[Header("Bricks")]
 	[SerializeField] Bricks	m_BricksLeft;
 	[SerializeField] Bricks m_BricksRight;
@@ -169,8 +176,9 @@ public class Cartel : MonoBehaviour
 
 			if (m_Chunk.m_Type.rightInterior == (int)TowerElementType.FIRE)
 			{
-				// If both sides are the same type, the right instance overwrites the left
-				// reference, and OnDisable stores only the right one.
+				// If both sides are the same type, the left instance moves to its own field before the
+				// right one takes this reference.
+				m_FireLeftInstance = m_FireInstance;
 				m_FireInstance = Pool < Fire >.instance.New();
 				m_FireInstance.m_Transform.position = m_FireRightPivot.position;
 				m_FireInstance.m_Transform.rotation = m_FireRightPivot.rotation;
@@ -180,6 +188,7 @@ public class Cartel : MonoBehaviour
 			} else
 			if (m_Chunk.m_Type.rightInterior == (int) TowerElementType.POLICE)
 			{
+				m_PoliceLeftInstance = m_PoliceInstance;
 				m_PoliceInstance = Pool < Police >.instance.New();
 				m_PoliceInstance.m_Transform.position = m_PoliceRightPivot.position;
 				m_PoliceInstance.m_Transform.rotation = m_PoliceRightPivot.rotation;
@@ -189,6 +198,7 @@ public class Cartel : MonoBehaviour
 			}else
 			if ( m_Chunk.m_Type.rightInterior == (int) TowerElementType.PEOPLE)
 			{
+				m_PeopleLeftInstance = m_PeopleInstance;
 				m_PeopleInstance = Pool < People >.instance.New();
 				m_PeopleInstance.m_Transform.position = m_PeopleRightPivot.position;
 				m_PeopleInstance.m_Transform.rotation = m_PeopleRightPivot.rotation;
@@ -198,6 +208,7 @@ public class Cartel : MonoBehaviour
 			}else
 			if (m_Chunk.m_Type.rightInterior == (int)TowerElementType.MILITAR)
 			{
+				m_MilitarLeftInstance = m_MilitarInstance;
 				m_MilitarInstance = Pool<Militar>.instance.New();
 				m_MilitarInstance.m_Transform.position = m_PoliceRightPivot.position;
 				m_MilitarInstance.m_Transform.rotation = m_PoliceRightPivot.rotation;
@@ -207,6 +218,7 @@ public class Cartel : MonoBehaviour
 			}else
 			if ( m_Chunk.m_Type.rightInterior == (int) TowerElementType.FLAMEGUY || m_Chunk.m_Type.rightInterior == (int) TowerElementType.FLAMEGUY_BLOCKED)
 			{
+				m_FlameguyLeftInstance = m_FlameguyInstance;
 				m_FlameguyInstance = Pool < Flameguy >.instance.New();
 				m_FlameguyInstance.m_BlockShooting = m_Chunk.m_Type.rightInterior == (int) TowerElementType.FLAMEGUY_BLOCKED;
 				m_FlameguyInstance.m_Side = Flameguy.Side.Right;
@@ -290,5 +302,21 @@ public class Cartel : MonoBehaviour
             m_HighscoreObject.gameObject.SetActive(false);
         }
         m_HighscoreObject = null;
+
+		StoreLeft(ref m_FireLeftInstance);
+		StoreLeft(ref m_PoliceLeftInstance);
+		StoreLeft(ref m_MilitarLeftInstance);
+		StoreLeft(ref m_FlameguyLeftInstance);
+		StoreLeft(ref m_PeopleLeftInstance);
     }
+
+	void StoreLeft<T>(ref T instance) where T : Component
+	{
+		if (Pool<T>.s_Instance && instance)
+		{
+			m_BricksLeft.Unsubscribe(instance.gameObject);
+			Pool<T>.s_Instance.Store(instance);
+		}
+		instance = null;
+	}
 }

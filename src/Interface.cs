@@ -421,7 +421,7 @@ public class Interface : MonoBehaviour {
 		m_GameOverFloors.text = (Monster.instance ? Monster.instance.currentFloor : 0).ToString ();
 		m_GameOverTotalFloors.text = PlayerPrefs.GetInt ("MaxScore", 0).ToString ();
 
-		if (Monster.instance.m_NewBestScore && m_Confetti) {
+		if (Monster.instance && Monster.instance.m_NewBestScore && m_Confetti) {
 			m_Confetti.SetActive (true);
 		}
 
@@ -686,11 +686,12 @@ public class Interface : MonoBehaviour {
 			m_GameOverAdsBtn.gameObject.SetActive (false);
 		}
 
-		// The banner is destroyed here but the field still refers to it.
+		// The banner is destroyed here and the field is cleared.
 		if (banner != null) {
 			Debug.Log ("Destroy banner");
 			banner.Hide ();
 			banner.Destroy ();
+			banner = null;
 		}
 	}
 

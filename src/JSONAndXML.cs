@@ -127,9 +127,9 @@ public class JSON:MonoBehaviour
 					doneString = false;
 					s = string.Empty;
 				}
-			} else {
+			} else if (!char.IsWhiteSpace(c)) {
 				// Unquoted characters, such as the digits of a number, go into the same buffer as
-				// quoted text.
+				// quoted text. Whitespace between tokens is skipped.
 				s += c;
 			}
 			

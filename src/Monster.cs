@@ -373,7 +373,7 @@ public class Monster: Singleton<Monster>
 
 		// The crown and fireworks appear once per run, and only when beating a score that was
 		// saved before this run.
-		if(!m_NewBestScore && m_MyLastHighscore>0 && currentFloor > m_MyLastHighscore) {
+		if(currentFloor > m_MyLastHighscore && !m_NewBestScore && m_MyLastHighscore>0) {
 			if(m_Crown) {
 				m_Crown.gameObject.SetActive(true);
 				m_Fireworks.SetActive (true);
@@ -382,7 +382,7 @@ public class Monster: Singleton<Monster>
 		}
 
 		// The cap is read from the cached floor, which currentFloor just refreshed in the
-		// condition above.
+		// condition above, where it is read first so that it runs every frame.
 		m_MaxSpeed = m_SpeedCurve.Evaluate(m_LastCachedFloor);
 		m_CurrentSpeed = Mathf.Min(m_CurrentSpeed, m_MaxSpeed);
 
@@ -534,6 +534,10 @@ public class Monster: Singleton<Monster>
 			m_HealFX.SetActive(true);
 		}
 		m_Health = Mathf.Clamp(m_Health+health,0,100);
+		if(Interface.s_Instance) {
+			Interface.s_Instance.UpdateHeartIcon(m_Health<m_WarnAt);
+		}
+		m_MonsterRenderer.material.SetFloat("_Blink", m_Health < m_WarnAt?1f:0f);
 
 		// As with coins, health is added in full but at most 10 hearts are shown, staggered 0.05 s
 		// apart.

@@ -37,8 +37,8 @@ public class SocialManager : MonoBehaviour {
 
     bool m_Authenticated;
     /// <summary>
-    /// Set once from the first achievements load, while IsAuthenticated reads the live platform
-    /// state.
+    /// Set from the achievements load that a sign-in starts, while IsAuthenticated reads the live
+    /// platform state.
     /// </summary>
     public bool authenticated { get { return m_Authenticated; } }
 
@@ -157,8 +157,9 @@ public class SocialManager : MonoBehaviour {
     {
         SaveAuthProgress(success);
 
-        // Only the first OnAuth loads achievements. Every OnAuth ends in the callback.
-        if (!m_Initialized)
+        // The first OnAuth, and a success before achievements have loaded, load achievements.
+        // Every OnAuth ends in the callback.
+        if (!m_Initialized || (success && !m_Authenticated))
         {
             m_Initialized = true;
             if (success)
@@ -186,8 +187,8 @@ public class SocialManager : MonoBehaviour {
 
         if (!m_Authenticated)
         {
-            // Counts as authenticated only if achievements loaded. Only the first OnAuth comes
-            // here.
+            // Counts as authenticated only if achievements loaded. Only an OnAuth that loads
+            // achievements comes here.
             m_Authenticated = achievements!=null;
             m_Authenticating = false;
             if (authCallback != null)
@@ -213,11 +214,8 @@ public class SocialManager : MonoBehaviour {
             }
             else
             {
-                // Authenticated in a previous run, silent login
-                PlayGamesPlatform.Instance.Authenticate((bool success)=> { }, true);
-                // OnAuth gets the user's state as of this call; the silent sign-in's own result is
-                // discarded.
-                OnAuth(Social.localUser.authenticated);
+                // Authenticated in a previous run, silent login; OnAuth gets its result.
+                PlayGamesPlatform.Instance.Authenticate(OnAuth, true);
             }
         }
         else

@@ -77,6 +77,12 @@ public class RuleTests
 		Assert.Empty((IEnumerable)pools[1]);
 		Assert.Equal("6 - Floor", one.name);
 		Assert.True(one.gameObject.activeSelf);
+		one.m_Type = new ChunkType { leftInterior = (int)TowerElementType.FLAMEGUY, rightInterior = (int)TowerElementType.FLAMEGUY };
+		one.gameObject.SetActive(false);
+		one.gameObject.SetActive(true);
+		Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<Flameguy>().Length);
+		one.gameObject.SetActive(false);
+		Assert.Empty(UnityEngine.Object.FindObjectsOfType<Flameguy>());
 	}
 
 	[Fact]
@@ -151,8 +157,7 @@ public class RuleTests
 		Game.Start();
 		Game.Play();
 		var m = Monster.instance;
-		m.transform.position += Vector3.up * 300;
-		m.m_LastCachedFloor = 100;
+		m.transform.position += Vector3.up * (298 - m.transform.position.y);
 		m.m_CurrentSpeed = 50;
 		Game.Run("wait 0.02");
 		Assert.Equal(4.5f, m.m_CurrentSpeed, 3);
@@ -270,7 +275,7 @@ public class RuleTests
 		Game.Run("answer no");
 		Assert.Equal(0, PlayerPrefs.GetInt("SocialAuthSuccess", -1));
 		Assert.Contains("signed in (silent)", Log(() => sm.Authenticate(() => called++, false)));
-		Assert.True(called == 1 && sm.IsAuthenticated && !sm.authenticated);
+		Assert.True(called == 1 && sm.IsAuthenticated && sm.authenticated);
 		sm.Authenticate(() => called++, true);
 		Game.Run("answer yes");
 		Assert.Equal(2, called);
@@ -309,6 +314,10 @@ public class RuleTests
 		var o = (ArrayList)r["o"];
 		Assert.Equal("m", ((Hashtable)o[0])["id"]);
 		Assert.Equal(2, o.Count);
+		var p = JSON.ParseJSON("{\n  \"a\": { \"b\": [ 1, 2 ] },\n  \"c\": \"x y\"\n}");
+		Assert.Equal(new[] { "1", "2" }, ((ArrayList)((Hashtable)p["a"])["b"]).ToArray());
+		Assert.Single((Hashtable)p["a"]);
+		Assert.Equal("x y", p["c"]);
 	}
 
 	[Fact]
