@@ -178,7 +178,7 @@ public class Interface : MonoBehaviour {
 	/// after success. The Google Play buttons refresh a second later whatever the outcome.
 	/// </summary>
 	public void OpenLeaderboards(){
-		if ((bool)SocialManager.s_Instance) {
+		if (SocialManager.s_Instance) {
 			
 			if (!SocialManager.s_Instance.IsAuthenticated) {
 				SocialManager.s_Instance.Authenticate (ReopenLeaderboards, true);
@@ -209,7 +209,7 @@ public class Interface : MonoBehaviour {
 	}
 
 	public void OpenAchievements (){
-		if ((bool)SocialManager.s_Instance) {
+		if (SocialManager.s_Instance) {
 			if (!SocialManager.s_Instance.IsAuthenticated) {
 				SocialManager.s_Instance.Authenticate (ReopenAchievements, true);
 			} else {
@@ -267,13 +267,13 @@ public class Interface : MonoBehaviour {
 	}
 
 	public void UpdateCoins () {
-		if ((bool)Monster.s_Instance) {
+		if (Monster.s_Instance) {
 			m_HudCoins.text = Monster.s_Instance.m_Coins.ToString ();
 		}
 	}
 
 	public void UpdateCurrentFloor () {
-		if ((bool)Monster.s_Instance) {
+		if (Monster.s_Instance) {
 			m_HudFloors.text = Monster.s_Instance.m_LastCachedFloor.ToString ();
 		}
 	}
