@@ -230,7 +230,7 @@ public class Monster: Singleton<Monster>
 			m_Move = true;
 			// Clears the punch flag, so the no-punch achievement counts from the moment play
 			// begins.
-			this.m_reach50NoPunch = false;
+			this.m_Punched = false;
 		}
 	}
 
@@ -459,10 +459,10 @@ public class Monster: Singleton<Monster>
 			PlayerPrefs.SetInt("MilitariesPunched", PlayerPrefs.GetInt("MilitariesPunched", 0) + m_militariesPunched);
 			PlayerPrefs.Save ();
 
-			// m_reach50NoPunch is true once any punch has happened, so the achievement needs floor
+			// m_Punched is true once any punch has happened, so the achievement needs floor
 			// 50 or more with no punches.
 			bool reach50NoPunch = false;
-			if(!this.m_reach50NoPunch && this.currentFloor >= 50) {
+			if(!this.m_Punched && this.currentFloor >= 50) {
 				reach50NoPunch = true;
 			}
 
@@ -496,7 +496,7 @@ public class Monster: Singleton<Monster>
 		if(!m_Dead && m_Ready) {
 			m_Animator.SetTrigger("Punch");
 			m_Puncher.Punch();
-			this.m_reach50NoPunch = true;
+			this.m_Punched = true;
 		}
 	}
 
@@ -557,7 +557,7 @@ public class Monster: Singleton<Monster>
 		Heal(health, cachedTransform.position);
 	}
 
-	private bool m_reach50NoPunch;
+	private bool m_Punched;
 	private int m_policePunched;
 	private int m_militariesPunched;
 

@@ -15,7 +15,7 @@ public class Police: People
 	private float m_LastUpdate;
 	public float bulletSpeed;
 	public int coins;
-	private float m_UpdateFrequency2;
+	private float m_RandomUpdateFrequency;
 	public int shots;
 	public float shotsDelay;
 
@@ -24,7 +24,7 @@ public class Police: People
 		this.m_LastUpdate = Time.time;
 		// Randomises the shot interval to between 20% and 100% of m_UpdateFrequency, so the police
 		// do not fire in sync.
-		this.m_UpdateFrequency2 = this.m_UpdateFrequency * Mathf.Clamp(Random.value, 0.2f, 1f);
+		this.m_RandomUpdateFrequency = this.m_UpdateFrequency * Mathf.Clamp(Random.value, 0.2f, 1f);
 	}
 
 	public bool isVisible{
@@ -43,12 +43,12 @@ public class Police: People
 			return;
 		}
 		// A zero frequency turns off both aiming and shooting.
-		if(m_UpdateFrequency2==0f) {
+		if(m_RandomUpdateFrequency==0f) {
 			return;
 		}
 		ArmLookAt();
-		if(Time.time - m_LastUpdate >m_UpdateFrequency2) {
-			m_UpdateFrequency2 = this.m_UpdateFrequency * Mathf.Clamp(Random.value, 0.2f, 1f);
+		if(Time.time - m_LastUpdate >m_RandomUpdateFrequency) {
+			m_RandomUpdateFrequency = this.m_UpdateFrequency * Mathf.Clamp(Random.value, 0.2f, 1f);
 			// The timer resets even when off-screen, so no shot is saved up to fire the moment the
 			// unit becomes visible.
 			if (this.isVisible) {

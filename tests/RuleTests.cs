@@ -227,9 +227,9 @@ public class RuleTests
 		Game.Run("click CloseShop");
 		Game.Play();
 		Game.Run("wait 1", "click Pause", "tap");
-		Assert.False(Game.Get<bool>(Monster.instance, "m_reach50NoPunch"));
+		Assert.False(Game.Get<bool>(Monster.instance, "m_Punched"));
 		Game.Run("click Resume", "tap");
-		Assert.True(Game.Get<bool>(Monster.instance, "m_reach50NoPunch"));
+		Assert.True(Game.Get<bool>(Monster.instance, "m_Punched"));
 	}
 
 	[Fact]
