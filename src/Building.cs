@@ -67,14 +67,14 @@ public class Building : Singleton<Building>
 			// With gap 2, only floors 0, 3, 6 and so on can get an exterior.
 			if (floor % (evK.gap + 1) == 0 && UnityEngine.Random.value < evK.exteriorChance)
 			{
-				if (m_LastChunkType.leftExterior == 1)
+				if (m_LastChunkType.leftExterior == (int) TowerElementType.CARTEL)
 				{
-					ct.leftExterior = 1;
+					ct.leftExterior = (int) TowerElementType.CARTEL;
 				}
 				else
-				if (m_LastChunkType.rightExterior == 1)
+				if (m_LastChunkType.rightExterior == (int) TowerElementType.CARTEL)
 				{
-					ct.rightExterior = 1;
+					ct.rightExterior = (int) TowerElementType.CARTEL;
 				}
 				else
 				if ( UnityEngine.Random.value < zigzagChance )
@@ -89,12 +89,12 @@ public class Building : Singleton<Building>
 				else
 				if ( Random.value <= 0.5f)
 				{
-					ct.leftExterior = 1;
+					ct.leftExterior = (int) TowerElementType.CARTEL;
 					m_LastCartelSide = 1;
 				}
 				else
 				{
-					ct.rightExterior = 1;
+					ct.rightExterior = (int) TowerElementType.CARTEL;
 					m_LastCartelSide = 0;
 				}
 
@@ -109,22 +109,22 @@ public class Building : Singleton<Building>
 					{
 						// Override with flameguys
 
-						if (ct.leftExterior == 0)
+						if (ct.leftExterior == (int) TowerElementType.NOTHING)
 						{
 							ct.leftInterior = (int) TowerElementType.FLAMEGUY_BLOCKED;
 						} else
 						{
 							ct.leftInterior = (int) TowerElementType.FLAMEGUY;
-							ct.leftExterior = 0;
+							ct.leftExterior = (int) TowerElementType.NOTHING;
 						}
 
-						if (ct.rightExterior == 0)
+						if (ct.rightExterior == (int) TowerElementType.NOTHING)
 						{
 							ct.rightInterior = (int) TowerElementType.FLAMEGUY_BLOCKED;
 						} else
 						{
 							ct.rightInterior = (int) TowerElementType.FLAMEGUY;
-							ct.rightExterior = 0;
+							ct.rightExterior = (int) TowerElementType.NOTHING;
 						}
 
 						// Returns early so that the random interior pass below cannot overwrite
@@ -134,12 +134,12 @@ public class Building : Singleton<Building>
 					if (rand < evK.flameguys + evK.hammers)
 					{
 						// Override with legacy hammers
-						if (ct.leftExterior == 1)
+						if (ct.leftExterior == (int)TowerElementType.CARTEL)
 						{
 							ct.leftExterior = (int)TowerElementType.HAMMER;
 						}
 
-						if (ct.rightExterior == 1)
+						if (ct.rightExterior == (int)TowerElementType.CARTEL)
 						{
 							ct.rightExterior = (int)TowerElementType.HAMMER;
 						}

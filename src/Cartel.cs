@@ -90,7 +90,7 @@ public class Cartel : MonoBehaviour
         if ( m_Chunk.m_PoolID == 1)
         {
 			// Exterior Env
-			if (m_Chunk.m_Type.leftExterior == 1)
+			if (m_Chunk.m_Type.leftExterior == (int) TowerElementType.CARTEL)
 			{
 				// Both sides share one field, so a second sign would overwrite the first.
 				// FloorToChunkType only ever produces one sign per floor.
@@ -107,7 +107,7 @@ public class Cartel : MonoBehaviour
 				m_HammerInstance.m_Transform.localScale = m_HammerLeftPivot.localScale;
 			}
 
-			if (m_Chunk.m_Type.rightExterior == 1)
+			if (m_Chunk.m_Type.rightExterior == (int) TowerElementType.CARTEL)
 			{
 				m_CartelInstance = Pool < CartelObject >.instance.New();
 				m_CartelInstance.m_Transform.position = m_CartelRightPivot.position;
