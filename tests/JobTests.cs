@@ -20,7 +20,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job01_StartShowsTheMenuAndTheMonsterWaits()
+	public void StartShowsTheMenuAndTheMonsterWaits()
 	{
 		Game.Start(menu: false);
 		Assert.DoesNotContain("[Play]", Game.Run("wait 1", "screen"));
@@ -40,7 +40,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job02_PlayShowsTheTutorialOnceAndTheMonsterClimbs()
+	public void PlayShowsTheTutorialOnceAndTheMonsterClimbs()
 	{
 		Game.Start(3);
 		Assert.Contains("[TutorialPlay]", Game.Run("click Play", "wait 1", "screen"));
@@ -62,7 +62,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job03_SwipesSwapWallsUnlessPaused()
+	public void SwipesSwapWallsUnlessPaused()
 	{
 		Game.Start();
 		Game.Play();
@@ -79,7 +79,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job04_TapBreaksBricksAndWhatIsBehindThem()
+	public void TapBreaksBricksAndWhatIsBehindThem()
 	{
 		Game.Start();
 		Game.Play();
@@ -101,7 +101,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job05_ShootersHurtAndASignKills()
+	public void ShootersHurtAndASignKills()
 	{
 		Game.Start();
 		Game.Play();
@@ -129,7 +129,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job06_GameOverShowsFloorsBanksCoinsAndShowsAds()
+	public void GameOverShowsFloorsBanksCoinsAndShowsAds()
 	{
 		Game.Start(menu: false);
 		PlayerPrefs.SetInt("MaxScore", 2);
@@ -155,7 +155,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job07_PlayAgainReloadsTheGameAndPlaysAtOnce()
+	public void PlayAgainReloadsTheGameAndPlaysAtOnce()
 	{
 		Game.Start();
 		Game.Play();
@@ -174,7 +174,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job08_PauseButtonFocusAndBackPause()
+	public void PauseButtonFocusAndBackPause()
 	{
 		Game.Start();
 		Game.Play();
@@ -190,7 +190,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job09_ShopBrowsesBuysAndUses()
+	public void ShopBrowsesBuysAndUses()
 	{
 		Game.Start();
 		PlayerPrefs.SetInt("Coins", 500);
@@ -214,7 +214,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job10_RemoveAdsUnpaidFailsAndTheButtonWorksAgain()
+	public void RemoveAdsUnpaidFailsAndTheButtonWorksAgain()
 	{
 		Game.Start();
 		foreach (var (b, answer, message) in new[] { ("click RemoveAds", "answer yes", "has failed"), ("click Restore", "answer no", "has been cancelled") })
@@ -231,7 +231,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job10_RecordedPurchaseRemovesAdsAtBillingReady()
+	public void RecordedPurchaseRemovesAdsAtBillingReady()
 	{
 		Game.Start(menu: false);
 		Unibiller.RecordPurchase("001");
@@ -247,7 +247,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job11_GooglePlaySignsInAndShowsWhatWasReported()
+	public void GooglePlaySignsInAndShowsWhatWasReported()
 	{
 		Game.Start(menu: false);
 		Assert.Contains("sign-in failed", Game.Run("answer no", "wait 3"));
@@ -266,7 +266,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job12_SettingsOpenAndSoundMutesAcrossARestart()
+	public void SettingsOpenAndSoundMutesAcrossARestart()
 	{
 		Game.Start();
 		Assert.Contains("MainSettings(open)", Game.Run("click Settings", "screen"));
@@ -284,7 +284,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job13_RateExitAndTweet()
+	public void RateExitAndTweet()
 	{
 		Game.Start();
 		Assert.Contains("[AndroidRateUsPopUp] Rate the game: Enjoying the climb?", Game.Run("click RateMyApp"));
@@ -310,7 +310,7 @@ public class JobTests
 	[InlineData("es_ES.UTF-8", "Valora el juego", "PlayLabel: JUGAR", "He+subido", "ES", "ES")]
 	[InlineData("en_US.UTF-8", "Rate the game", "PlayLabel: PLAY", "I+climbed", "EN", "EN")]
 	[InlineData("fr_FR.UTF-8", "Rate the game", "PlayLabel: PLAY", "I+climbed", "EN", "ES")]
-	public void Job14_LocalizationFollowsTheSystemLanguage(string lang, string rate, string label, string tweet, string code, string tagline)
+	public void LocalizationFollowsTheSystemLanguage(string lang, string rate, string label, string tweet, string code, string tagline)
 	{
 		Game.Start(lang: lang);
 		var s = Game.Run("screen", "click RateMyApp");
@@ -326,7 +326,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job15_DevButtonsGiveMoneyAndDeleteData()
+	public void DevButtonsGiveMoneyAndDeleteData()
 	{
 		Game.Start();
 		Game.Run("click GimmeDaMoney", "click GimmeDaMoney");
@@ -339,7 +339,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job16_DecorMoves()
+	public void DecorMoves()
 	{
 		Game.Start();
 		Assert.Equal("leaderboards_android_pressed", I.m_MenuLeaderboardButton.spriteState.pressedSprite.name);
@@ -375,7 +375,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job17_AnalyticsTrackLaunchScreensAndEvents()
+	public void AnalyticsTrackLaunchScreensAndEvents()
 	{
 		Game.Start();
 		Assert.Contains("launch 000000000", AppsFlyer.tracked);
@@ -390,9 +390,9 @@ public class JobTests
 		Assert.Equal("climb", UnityAnalytics.events.Single().Key);
 	}
 
-	// Issue 7: a sign knocked loose by an uberpowered monster comes back from its pool kinematic.
+	// A sign knocked loose by an uberpowered monster comes back from its pool kinematic.
 	[Fact]
-	public void Issue07_PooledSignIsKinematicAgain()
+	public void PooledSignIsKinematicAgain()
 	{
 		Game.Start();
 		Game.Play();
